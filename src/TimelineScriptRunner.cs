@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class TimelineScriptRunner : MonoBehaviour
+{
+    public UnityEvent ToRunOnEnable;
+
+    private void OnEnable()
+    {
+        ToRunOnEnable.Invoke();
+    }
+}
