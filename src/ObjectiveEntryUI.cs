@@ -23,7 +23,7 @@ public class ObjectiveEntryUI : MonoBehaviour
 
     private Block                   _block;
 
-    public void SetObjective(Block pBlock, int pStartAmount, Level pLevel)
+    public void SetObjective(Block pBlock, int pStartAmount, Level pLevel = null)
     {
         _block = pBlock;
         

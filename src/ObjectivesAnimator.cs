@@ -25,13 +25,13 @@ public class ObjectivesAnimator : MonoBehaviour
     
     public Action                   OnHideNewObjectives;
 
-    private List<GameOverObjective> _uiEntries;
+    private List<ObjectiveEntryUI>  _uiEntries;
     private List<Objective>         _currentObjectives;
 
     internal void Show(List<Objective> pObjectives, Action pOnCompleteHandler = null)
     {
         _currentObjectives  = pObjectives;
-        _uiEntries          = new List<GameOverObjective>();
+        _uiEntries          = new List<ObjectiveEntryUI>();
         
         StartCoroutine(AnimateObjectives());
 
@@ -57,7 +57,7 @@ public class ObjectivesAnimator : MonoBehaviour
         foreach (var objective in _currentObjectives)
         {
             var entry           = _pool.GetObject();
-            var uiEntry         = entry.GetComponent<GameOverObjective>();
+            var uiEntry         = entry.GetComponent<ObjectiveEntryUI>();
             var entryTransform  = entry.transform;
             entryTransform.SetParent(_objectiveParent);
             entryTransform.localScale = Vector3.one;
@@ -65,7 +65,8 @@ public class ObjectivesAnimator : MonoBehaviour
 
             var block           = _blocks.GetBlock(objective.BlockObjectiveType);
             
-            uiEntry.ShowObjective(block, objective.Amount);
+            uiEntry.SetObjective(block, objective.Amount);
+            uiEntry.ScaleUp();
         }
         
         yield return new WaitForSeconds(_allObjectivesVisibleDuration);

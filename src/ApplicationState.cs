@@ -1,0 +1,5 @@
+public enum ApplicationState
+{
+    Customize,
+    Loot,
+}

@@ -1,0 +1,7 @@
+public enum BlockObjectiveType
+{
+    Red,
+    Green,
+    Blue,
+    Gold,
+}

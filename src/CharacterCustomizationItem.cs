@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CharacterCustomizationItem : ScriptableObject
+{
+    public CustomizationType Type;
+    public int Id;
+}

@@ -1,0 +1,8 @@
+public enum CustomizationType
+{
+    Helmet,
+    HelmetAttachment,
+    Eyes,
+    Nose,
+    Mouth
+}

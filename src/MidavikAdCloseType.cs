@@ -1,0 +1,7 @@
+public enum MidavikAdCloseType
+{
+    Close,
+    OpenPremium,
+    OpenPushNotifications,
+    RateApp
+}

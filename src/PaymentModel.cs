@@ -1,0 +1,6 @@
+public enum PaymentModel
+{
+    Free,
+    Ads,
+    Premium
+}
