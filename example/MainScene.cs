@@ -254,7 +254,7 @@ public static class MainScene
         return ui;
     }
 
-    private static MenuTweener Tweener(string pName, Transform pParent, MenuTweener.TweenSetup pDirection, bool pAlpha = false)
+    public static MenuTweener Tweener(string pName, Transform pParent, MenuTweener.TweenSetup pDirection, bool pAlpha = false)
     {
         var tweener = Ui(pName, pParent, 900, 600).AddComponent<MenuTweener>();
         Set(tweener, "_tweenDirection", pDirection);
@@ -262,7 +262,7 @@ public static class MainScene
         return tweener;
     }
 
-    private static Button NewButton(string pName, Transform pParent)
+    public static Button NewButton(string pName, Transform pParent)
     {
         var button = Ui(pName, pParent, 300, 100);
         button.AddComponent<Image>();
@@ -276,12 +276,12 @@ public static class MainScene
         return button.gameObject.AddComponent<T>();
     }
 
-    private static Text NewText(string pName, Transform pParent)
+    public static Text NewText(string pName, Transform pParent)
     {
         return Ui(pName, pParent, 600, 100).AddComponent<Text>();
     }
 
-    private static GameObject Ui(string pName, Transform pParent, float pWidth, float pHeight)
+    public static GameObject Ui(string pName, Transform pParent, float pWidth, float pHeight)
     {
         var ui = new GameObject(pName, typeof(RectTransform));
         ((RectTransform)ui.transform).sizeDelta = new Vector2(pWidth, pHeight);
@@ -289,7 +289,7 @@ public static class MainScene
         return ui;
     }
 
-    private static void Set(object pTarget, string pField, object pValue)
+    public static void Set(object pTarget, string pField, object pValue)
     {
         EngineHost.SetField(pTarget, pField, pValue);
     }
