@@ -398,14 +398,6 @@ namespace UnityEngine
         internal static T Instantiate<T>(T pOriginal, Transform pParent) where T : Object
         {
             GameObject source = pOriginal is Component ? ((Component)(Object)pOriginal).gameObject : pOriginal as GameObject;
-            if (source == null)
-            {
-                // ScriptableObjects and other assets: a copy of their fields.
-                T copy = (T)Activator.CreateInstance(pOriginal.GetType(), true);
-                CopyFields(pOriginal, copy, new Dictionary<Object, Object>());
-                copy.name = pOriginal.name + "(Clone)";
-                return copy;
-            }
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             BeginDeferred();
             GameObject clone = CloneHierarchy(source, map);

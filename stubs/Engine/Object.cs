@@ -57,11 +57,6 @@ namespace UnityEngine
             Engine.Destroy(obj);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
-        }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             T[] found = FindObjectsOfType<T>();

@@ -10,7 +10,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get; private set; }
         public static int frameCount { get; private set; }
@@ -19,7 +18,6 @@ namespace UnityEngine
         {
             deltaTime = unscaledDeltaTime = pDeltaTime;
             time += pDeltaTime;
-            unscaledTime += pDeltaTime;
             realtimeSinceStartup += pDeltaTime;
             timeSinceLevelLoad += pDeltaTime;
             frameCount = Engine.Frame;
@@ -27,7 +25,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = timeSinceLevelLoad = 0;
+            deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = timeSinceLevelLoad = 0;
             frameCount = 0;
         }
     }
