@@ -303,6 +303,7 @@ public class ObjectTests
         MainScene.Find("Gate").SetActive(false);
         Play.Key(KeyCode.Space);
         Play.Key(KeyCode.Space);
+        EngineHost.Run(0.5f);
         Assert.Equal("1", Play.Text("GateLevel"));
 
         Play.Key(KeyCode.DownArrow);
