@@ -1,6 +1,7 @@
 public class ApplicationData
 {
     private const string KEY_PAYMENT_MODEL = "payment_model";
+    private const string KEY_PREMIUM_UNLOCKED = "premium_unlocked";
     private const string KEY_PUSH_PROMPTED = "push_prompted";
     private const string KEY_PUSH_TOKEN = "push_token";
     private const string KEY_SEEN_ADS = "seen_ads";
@@ -9,13 +10,21 @@ public class ApplicationData
 
     public PaymentModel GetPaymentModel()
     {
-        // Free (0) until set
+        // Premium while unlocked, else Free (0) or Ads as set
+        if (PlayerPrefsElite.GetBoolean(KEY_PREMIUM_UNLOCKED))
+        {
+            return PaymentModel.Premium;
+        }
         return (PaymentModel)PlayerPrefsElite.GetInt(KEY_PAYMENT_MODEL);
     }
 
     public void SetPaymentModel(PaymentModel pModel)
     {
-        PlayerPrefsElite.SetInt(KEY_PAYMENT_MODEL, (int)pModel);
+        PlayerPrefsElite.SetBoolean(KEY_PREMIUM_UNLOCKED, pModel == PaymentModel.Premium);
+        if (pModel != PaymentModel.Premium)
+        {
+            PlayerPrefsElite.SetInt(KEY_PAYMENT_MODEL, (int)pModel);
+        }
     }
 
     public bool HasBeenPromptedWithPushNotifications()

@@ -53,9 +53,8 @@ public class GameOverUI : CanvasUI
 
         _levelsThisSessionText.text = pLevelsThisSession.ToString();
         _levelsTotalText.text = pLevelsTotal.ToString();
-        _bankCoinsText.text = pBankCoins.ToString();
 
-        _goldbarPanel.Show(pGoldbarCoins, pGoldLevel, pBankCoins, pHasEnoughItems);
+        _bankCoinsText.text = (pBankCoins - _goldbarPanel.Show(pGoldbarCoins, pGoldLevel, pBankCoins, pHasEnoughItems)).ToString();
     }
 
     public void ShowPremiumButton()

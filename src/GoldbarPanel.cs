@@ -32,7 +32,8 @@ public class GoldbarPanel : MonoBehaviour
         _lootButton.onClick.AddListener(HandleLootButtonClicked);
     }
 
-    public void Show(int pGoldbarCoins, int pGoldLevel, int pBankCoins, bool pHasEnoughItems)
+    // Returns what the bar takes from the bank.
+    public int Show(int pGoldbarCoins, int pGoldLevel, int pBankCoins, bool pHasEnoughItems)
     {
         var price = _goldbarLootConfig.GetPrice(pGoldLevel);
         var withdrawAmount = GetWithdrawAmount(price, pBankCoins, pGoldbarCoins);
@@ -40,6 +41,7 @@ public class GoldbarPanel : MonoBehaviour
         _lootButton.gameObject.SetActive(false);
         StopAllCoroutines();
         StartCoroutine(FillGoldbar(pGoldbarCoins, pGoldbarCoins + withdrawAmount, price, pHasEnoughItems));
+        return withdrawAmount;
     }
 
     private IEnumerator FillGoldbar(int pFromCoins, int pToCoins, int pPrice, bool pHasEnoughItems)

@@ -70,7 +70,7 @@ public class MenuTests
         EngineHost.Run(2);
 
         Assert.Equal("5", Play.Text("LevelsTotal"));
-        Assert.Equal("150", Play.Text("BankCoins"));
+        Assert.Equal("50", Play.Text("BankCoins"));
         Assert.Equal("100/100", Play.Text("Goldbar"));
         Assert.Equal(50, Play.Data.GoldData.GetBankCoins());
         Assert.Equal(100, Play.Data.GoldData.GetGoldbarCoins());

@@ -117,7 +117,9 @@ public class ObjectTests
         Play.Start();
         Play.Click("PremiumToggle");
         Assert.Equal("Remove premium", Play.Text("PremiumToggleLabel"));
-        Assert.True(PlayerPrefsElite.GetBoolean("premium_unlocked"));
+        Assert.Equal(PaymentModel.Premium, Play.Data.ApplicationData.GetPaymentModel());
+        Play.Click("PremiumToggle");
+        Assert.Equal(PaymentModel.Free, Play.Data.ApplicationData.GetPaymentModel());
         Play.Data.GoldData.SetGoldLevel(4);
         Play.Click("UnlockAllItemsToggle");
         Assert.Equal(1, Play.Data.GoldData.GetGoldLevel());

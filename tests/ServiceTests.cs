@@ -152,7 +152,8 @@ public class ServiceTests
         Assert.Contains("Service initialized True", Play.Text("IAPStatus"));
         Play.Click("IAPBuy");
         Assert.Contains("Latest purchase state: Failed", Play.Text("IAPStatus"));
-        Play.Data.ApplicationData.SetPaymentModel(PaymentModel.Ads);
+        Play.Click("PremiumToggle");
+        Assert.Contains("Payment model: Premium", Play.Text("IAPStatus"));
         Play.Click("IAPFree");
         Assert.Contains("Payment model: Free", Play.Text("IAPStatus"));
         Play.Click("IAPClose");
