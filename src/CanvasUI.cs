@@ -31,14 +31,14 @@ public abstract class CanvasUI : MonoBehaviour
 
     System.Collections.IEnumerator HideWhenTweenersComplete()
     {
-        bool previousTweenerComplete = true;
         bool allComplete = false;
         while (!allComplete)
         {
+            bool previousTweenerComplete = true;
             for (int i = 0; i < _tweeners.Length; i++)
             {
                 allComplete = _tweeners[i].IsInitialized && previousTweenerComplete ? true : false;
-                previousTweenerComplete = _tweeners[i].IsInitialized;
+                previousTweenerComplete = allComplete;
             }
             yield return new WaitForEndOfFrame();
         }

@@ -175,7 +175,7 @@ public class MenuTweener : MonoBehaviour
         if (!_isInitialized)
             Init();
 
-        _canvasGroup.blocksRaycasts = true;
+        _canvasGroup.blocksRaycasts = _blockRaycastWhenVisible;
         LeanTween.cancel(gameObject);
 
         if (_tweenDirection != TweenSetup.None)

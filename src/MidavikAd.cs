@@ -70,7 +70,8 @@ public class MidavikAd : MonoBehaviour
 
     private void OnDestroy()
     {
-        if (_showBanner)
+        ApplicationEvents.instance.OnEscapePressed -= this.HandleEscapePressed;
+        if (_showBanner && AdProvider.instance != null)
         {
             AdProvider.instance.HideBannerAd();
         }

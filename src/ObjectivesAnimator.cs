@@ -30,6 +30,7 @@ public class ObjectivesAnimator : MonoBehaviour
 
     internal void Show(List<Objective> pObjectives, Action pOnCompleteHandler = null)
     {
+        Hide(true);
         _currentObjectives  = pObjectives;
         _uiEntries          = new List<ObjectiveEntryUI>();
         
@@ -78,6 +79,7 @@ public class ObjectivesAnimator : MonoBehaviour
     {
         if (pSnap)
         {
+            StopAllCoroutines();
             _completionHandler = null;
             _backgroundTweener.SnapOut();
             

@@ -60,9 +60,9 @@ public class PukkPushNotifications
 
     private void HandlePaused(bool pPaused)
     {
-        ApplicationEvents.instance.OnPaused -= HandlePaused;
         if (!pPaused)
         {
+            ApplicationEvents.instance.OnPaused -= HandlePaused;
             if (OnComplete != null)
             {
                 OnComplete();

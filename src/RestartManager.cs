@@ -142,12 +142,12 @@ public class RestartManager : MonoBehaviour
             }
             int r = 0;
             int sum = 0;
-            int rng = UnityEngine.Random.Range(0, totalWeight + 1);
+            int rng = UnityEngine.Random.Range(0, totalWeight);
 
             for (r = 0; r < weights.Count; r++)
             {
                 sum += weights[r];
-                if (sum >= rng)
+                if (sum > rng)
                 {
                     break;
                 }

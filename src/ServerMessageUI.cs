@@ -36,6 +36,7 @@ public class ServerMessageUI : CanvasUI
 
     private void HandleActionButtonClicked()
     {
+        ApplicationEvents.instance.OnEscapePressed -= HandleEscapePressed;
         _popupUITweener.TweenOut(HandleTweenOutComplete);
         _backgroundTweener.TweenOut();
         
@@ -49,6 +50,7 @@ public class ServerMessageUI : CanvasUI
 
     private void CloseWithNoFurtherAction()
     {
+        ApplicationEvents.instance.OnEscapePressed -= HandleEscapePressed;
         _popupUITweener.TweenOut(HandleTweenOutComplete);
         _backgroundTweener.TweenOut();
         
@@ -67,13 +69,12 @@ public class ServerMessageUI : CanvasUI
 
     private void HandleEscapePressed()
     {
-        ApplicationEvents.instance.OnEscapePressed -= HandleEscapePressed;
-        
         CloseWithNoFurtherAction();
     }
 
     public void ForceHide()
     {
+        ApplicationEvents.instance.OnEscapePressed -= HandleEscapePressed;
         _popupUITweener.TweenOut(HandleTweenOutComplete);
         _backgroundTweener.TweenOut();
     }

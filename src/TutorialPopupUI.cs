@@ -42,6 +42,7 @@ public class TutorialPopupUI : CanvasUI
 
     private void HandleUnderstandButtonClicked()
     {
+        ApplicationEvents.instance.OnEscapePressed -= HandleEscapePressed;
         OnUnderstandButtonClicked?.Invoke();
         
         _tutPopUITweener.TweenOut(HandleTweenOutComplete);
@@ -49,6 +50,7 @@ public class TutorialPopupUI : CanvasUI
 
     private void HandleOkButtonClicked()
     {
+        ApplicationEvents.instance.OnEscapePressed -= HandleEscapePressed;
         _tutPopUITweener.TweenOut(HandleTweenOutComplete);
     }
 

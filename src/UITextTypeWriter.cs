@@ -40,10 +40,7 @@ public class UITextTypeWriter : MonoBehaviour
 
         _playtextCoroutine = StartCoroutine(PlayText());
 
-        if (pHandleTypeTextComplete != null)
-        {
-            _onCompleteHandler = pHandleTypeTextComplete;
-        }
+        _onCompleteHandler = pHandleTypeTextComplete;
     }
 
     internal void Clear()

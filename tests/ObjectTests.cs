@@ -71,6 +71,10 @@ public class ObjectTests
         EngineHost.Run(2);
         Assert.Empty(Amounts());
         Assert.Equal(2, MainScene.Find("Pool").transform.childCount);
+        Play.Key(KeyCode.Space);
+        Play.Find<ObjectivesAnimator>().Hide(true);
+        EngineHost.Run(1);
+        Assert.False(Play.Logged("Exception"));
     }
 
     [Fact]

@@ -161,6 +161,10 @@ public class RestartTests
         Play.Click("AdOk");
         Assert.True(Play.Logged("Banner ad hidden"));
 
+        var dropped = Object.Instantiate(configs[1].MidavikAdPrefab);
+        dropped.OnClose += closes.Add;
+        EngineHost.Step();
+        Object.Destroy(dropped.gameObject);
         Object.Instantiate(configs[1].MidavikAdPrefab).OnClose += closes.Add;
         EngineHost.Step();
         Play.Key(KeyCode.Escape);

@@ -40,8 +40,8 @@ public class ServiceTests
         var push = Service<PukkPushNotifications>("_push");
         bool completed = false;
         push.OnComplete += () => completed = true;
-        EngineHost.SetPaused(true);
         push.ShowIOSPrompt();
+        EngineHost.SetPaused(true);
         EngineHost.SetPaused(false);
         Assert.True(completed);
     }
@@ -179,6 +179,7 @@ public class ServiceTests
         EngineHost.Run(0.5f);
         message.Show();
         Play.Click("Accept");
+        Play.Key(KeyCode.Escape);
         EngineHost.Run(0.5f);
         Assert.False(Play.Visible("Understand") || Play.Visible("Accept"));
 
