@@ -26,7 +26,7 @@ public class GameOverState : LoopState
         _restartManager = pRestartManager;
         _premiumPopup = FindObjectOfType<PremiumPopUpUI>();
         _gameOverUI = FindObjectOfType<GameOverUI>();
-        _gameOverUI.GoldbarPanel.OnLootbuttonClicked += HandleLootbuttonClicked;
+        _gameOverUI.GoldbarPanel.OnLootButtonClicked += HandleLootButtonClicked;
         _gameOverUI.GoldbarPanel.OnCountdown += HandleGoldbarPanelCountdown;
         _gameOverUI.OnCustomizeButtonClicked += HandleCustomizeButtonClicked;
         _gameOverUI.OnLevel1ButtonClicked += HandleLevel1ButtonClicked;
@@ -85,7 +85,7 @@ public class GameOverState : LoopState
         _loopMan.EndGameLoop(ApplicationState.Customize);
     }
 
-    private void HandleLootbuttonClicked()
+    private void HandleLootButtonClicked()
     {
         _gameData.GoldData.ClearGoldbar();
 

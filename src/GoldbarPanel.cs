@@ -18,7 +18,7 @@ public class GoldbarPanel : MonoBehaviour
     [SerializeField]
     private float               _fillDuration = 1.5f;
 
-    public Action               OnLootbuttonClicked;
+    public Action               OnLootButtonClicked;
     public Action<float>        OnCountdown;
 
     // What fills the bar up to the price, within what the bank holds.
@@ -71,6 +71,6 @@ public class GoldbarPanel : MonoBehaviour
 
     private void HandleLootButtonClicked()
     {
-        OnLootbuttonClicked?.Invoke();
+        OnLootButtonClicked?.Invoke();
     }
 }

@@ -39,7 +39,7 @@ public class IAPTestUI : MonoBehaviour
     private void HandleRestoreComplete(PurchaseResult pResult, string pMessage)
     {
         _latestRestoreState = pResult.ToString() + ". Msg: " + pMessage;
-        HideUIBLocker();
+        HideUIBlocker();
     }
 
     private void HandleFreeClicked()
@@ -59,7 +59,7 @@ public class IAPTestUI : MonoBehaviour
         _uiBlocker.SetParentAtZero(transform);
     }
 
-    private void HideUIBLocker()
+    private void HideUIBlocker()
     {
         if (_uiBlocker != null)
         {
@@ -70,7 +70,7 @@ public class IAPTestUI : MonoBehaviour
     private void HandlePurchaseComplete(PurchaseResult pResult, string pMessage)
     {
         _latestPurchaseState = pResult.ToString() + ". " + pMessage;
-        HideUIBLocker();
+        HideUIBlocker();
     }
 
     private void HandleClose()

@@ -65,7 +65,7 @@ public class PremiumPopUpUI : CanvasUI
   {
     _iap.OnPurchaseComplete     -= HandlePurchaseComplete;
     
-    HideUIBLocker();
+    HideUIBlocker();
     Hide();
   }
   
@@ -75,7 +75,7 @@ public class PremiumPopUpUI : CanvasUI
     _uiBlocker.SetParentAtZero(transform);
   }
   
-  private void HideUIBLocker()
+  private void HideUIBlocker()
   {
     if (_uiBlocker != null)
     {

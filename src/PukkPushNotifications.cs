@@ -15,13 +15,13 @@ public class PukkPushNotifications
         _analytics = pAnalytics;
         if (_gameData.ApplicationData.HasBeenPromptedWithPushNotifications() || Application.platform == RuntimePlatform.Android)
         {
-            FirebaseMessaging.TokenReceived += HandleTokenReceicedOnInit;
+            FirebaseMessaging.TokenReceived += HandleTokenReceivedOnInit;
         }
     }
 
-    private void HandleTokenReceicedOnInit(object sender, TokenReceivedEventArgs pTokenArgs)
+    private void HandleTokenReceivedOnInit(object sender, TokenReceivedEventArgs pTokenArgs)
     {
-        FirebaseMessaging.TokenReceived -= HandleTokenReceicedOnInit;
+        FirebaseMessaging.TokenReceived -= HandleTokenReceivedOnInit;
         _gameData.ApplicationData.StorePushNotificationToken(pTokenArgs.Token);
         _analytics.SendPushNotificationUpdatedEvent(pTokenArgs.Token);
     }

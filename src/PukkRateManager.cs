@@ -18,10 +18,10 @@ public class PukkRateManager
         _analytics = pAnalytics;
         Init();
 
-        ApplicationEvents.instance.OnPaused += HandlePaus;
+        ApplicationEvents.instance.OnPaused += HandlePaused;
     }
 
-    private void HandlePaus(bool pPaused)
+    private void HandlePaused(bool pPaused)
     {
         if (!pPaused)
         {

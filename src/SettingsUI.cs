@@ -108,7 +108,7 @@ public class SettingsUI : CanvasUI
         _iap.OnRestoreComplete              -= HandleRestorePurchasesComplete;
         Debug.Log("Restore complete with state " + pResult + ". Message " + pMessage);
 
-        HideUIBLocker();
+        HideUIBlocker();
     }
 
     private void HandleCloseButtonClicked()
@@ -168,7 +168,7 @@ public class SettingsUI : CanvasUI
         _uiBlocker.SetParentAtZero(transform);
     }
     
-    private void HideUIBLocker()
+    private void HideUIBlocker()
     {
         if (_uiBlocker != null)
         {
