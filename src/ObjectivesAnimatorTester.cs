@@ -41,7 +41,7 @@ public class ObjectivesAnimatorTester : MonoBehaviour
 
     private void ShowObjectives()
     {
-        var obj = _objectiveConfig.GetLevelConfig(CurrentLevel);
-        _objectivesAnimator.Show(obj.Objectives, null);
+        var levelConfig = _objectiveConfig.GetLevelConfig(CurrentLevel);
+        _objectivesAnimator.Show(levelConfig.Objectives, null);
     }
 }

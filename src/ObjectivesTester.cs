@@ -29,7 +29,7 @@ public class ObjectivesTester : MonoBehaviour
     private IEnumerator AddBlocks()
     {
         _background.sizeDelta = new Vector2(0, _background.sizeDelta.y);
-        var _entries = new List<ObjectiveEntryUI>();
+        var entries = new List<ObjectiveEntryUI>();
 
         for (int i = 0; i < amount; i++)
         {
@@ -38,14 +38,14 @@ public class ObjectivesTester : MonoBehaviour
 
             comp.SetObjective(_block, i + 10);
             comp.transform.SetParent(_objectivesContainer);
-            _entries.Add(comp);
+            entries.Add(comp);
         }
 
         yield return new WaitForEndOfFrame();
         var backgroundSize = new Vector2(_objectivesContainer.sizeDelta.x, _background.sizeDelta.y);
         LeanTween.size(_background, backgroundSize, 0.2f);
 
-        foreach (var entry in _entries)
+        foreach (var entry in entries)
         {
             yield return new WaitForSeconds(0.2f);
             entry.ScaleUp();

@@ -77,9 +77,9 @@ public class RestartManager : MonoBehaviour
         }
     }
 
-    private void OnMidavikAdWithBannerFailed()
+    private void HandleMidavikAdWithBannerFailed()
     {
-        AdProvider.instance.OnExtAdFailed -= OnMidavikAdWithBannerFailed;
+        AdProvider.instance.OnExtAdFailed -= HandleMidavikAdWithBannerFailed;
     }
 
     private void RequestRestartAds(int pRequestedLevel)
@@ -190,7 +190,7 @@ public class RestartManager : MonoBehaviour
                 _premiumPopup.Show(PremiumPopUpUI.PremiumType.PukkSaves);
                 break;
             case CommunicationProduct.MidavikAd:
-                AdProvider.instance.OnExtAdFailed += OnMidavikAdWithBannerFailed;
+                AdProvider.instance.OnExtAdFailed += HandleMidavikAdWithBannerFailed;
 
                 List<MidavikAdCloseType> customEvents = new List<MidavikAdCloseType>();
 
@@ -248,7 +248,7 @@ public class RestartManager : MonoBehaviour
 
     private void HandleMidavikAdClosed(MidavikAdCloseType pCloseType)
     {
-        AdProvider.instance.OnExtAdFailed -= OnMidavikAdWithBannerFailed;
+        AdProvider.instance.OnExtAdFailed -= HandleMidavikAdWithBannerFailed;
         switch (pCloseType)
         {
             case MidavikAdCloseType.Close:

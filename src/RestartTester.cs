@@ -19,7 +19,7 @@ public class RestartTester : MonoBehaviour
 
     private GameData _data;
     private PukkIAP _iap;
-    private PremiumPopUpUI _pp;
+    private PremiumPopUpUI _premiumPopup;
     private PukkPushNotifications _push;
     private PukkAnalytics _analytics;
     private PukkRateManager _pukkRateManager;
@@ -33,13 +33,13 @@ public class RestartTester : MonoBehaviour
         _restartManager.Init(_data, _push, _pukkRateManager, _analytics);
         _iap = new PukkIAP(_data);
 
-        _pp = FindObjectOfType<PremiumPopUpUI>();
-        if (_pp == null)
+        _premiumPopup = FindObjectOfType<PremiumPopUpUI>();
+        if (_premiumPopup == null)
         {
             Debug.LogWarning("No premium popup scene active. Drag it into this scene. And Free insale UI");
             return;
         }
-        _pp.Init(_iap);
+        _premiumPopup.Init(_iap);
     }
 
     void Update()

@@ -73,9 +73,9 @@ public class UnlockItemsToggleButton : MonoBehaviour
         for (int i = 0; i < pEntries.Count; i++)
         {
             UnityEngine.Random.InitState(i + (int)Time.timeSinceLevelLoad);
-            var randIndex = UnityEngine.Random.value;
+            var randomValue = UnityEngine.Random.value;
 
-            if (randIndex > 0.5f)
+            if (randomValue > 0.5f)
             {
                 UnlockItem(pEntries[i]);
             }
