@@ -37,7 +37,7 @@ public abstract class CanvasUI : MonoBehaviour
             bool previousTweenerComplete = true;
             for (int i = 0; i < _tweeners.Length; i++)
             {
-                allComplete = _tweeners[i].IsInitialized && previousTweenerComplete ? true : false;
+                allComplete = _tweeners[i].IsInitialized && previousTweenerComplete;
                 previousTweenerComplete = allComplete;
             }
             yield return new WaitForEndOfFrame();

@@ -201,9 +201,7 @@ public class MenuTweener : MonoBehaviour
         LeanTween.cancel(gameObject);
         if (_tweenDirection != TweenSetup.None)
         {
-            Vector3 outPosition = GetOutPosition();
-
-            transform.position = outPosition;
+            transform.position = GetOutPosition();
         }
         if (_tweenAlpha)
         {
@@ -238,9 +236,7 @@ public class MenuTweener : MonoBehaviour
         LeanTween.cancel(gameObject);
         if (_tweenDirection != TweenSetup.None)
         {
-            Vector3 pos = GetOutPosition();
-
-            var tween = LeanTween.move(gameObject, pos, _easeTimeOut).
+            var tween = LeanTween.move(gameObject, GetOutPosition(), _easeTimeOut).
                 setEase(_easeTypeOut).
                 setDelay(_delayOut).
                 setIgnoreTimeScale(pIgnoreTimeScale);
@@ -290,7 +286,7 @@ public class MenuTweener : MonoBehaviour
         Vector3 bottomRight = worldCorners[3];
 
         float cameraHeight = _rootCanvas.worldCamera.orthographicSize;
-        float cameraWidth = cameraHeight * Screen.width / Screen.height; ;
+        float cameraWidth = cameraHeight * Screen.width / Screen.height;
         switch (_tweenDirection)
         {
             case TweenSetup.OutRight:

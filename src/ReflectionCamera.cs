@@ -15,8 +15,8 @@ public class ReflectionCamera : MonoBehaviour
 
     public void Start()
     {
-        _thisCamera.rect = new Rect(0, 0, 1f, (float)Screen.height / (float)Screen.width);
-        Shader.SetGlobalFloat("_screenAspect", (float)Screen.width / (float)Screen.height);
+        _thisCamera.rect = new Rect(0, 0, 1f, (float)Screen.height / Screen.width);
+        Shader.SetGlobalFloat("_screenAspect", (float)Screen.width / Screen.height);
     }
 
     // work out the reflection vector and position for the virtual camera

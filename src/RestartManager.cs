@@ -338,8 +338,7 @@ public class RestartManager : MonoBehaviour
     {
         _premiumPopup.OnClosed -= HandlePremiumPopupClosed;
         bool canContinue = true;
-        PaymentModel model = _gameData.ApplicationData.GetPaymentModel();
-        switch (model)
+        switch (_gameData.ApplicationData.GetPaymentModel())
         {
             case PaymentModel.Free:
                 canContinue = false;

@@ -17,8 +17,7 @@ public class SceneLoader : MonoBehaviour
             Scene scene = SceneManager.GetSceneByBuildIndex(i);
             if (scene.isLoaded || _sceneIndexNOTToLoad.Contains(i))
                 continue;
-            AsyncOperation async = SceneManager.LoadSceneAsync(i, LoadSceneMode.Additive);
-            yield return async;
+            yield return SceneManager.LoadSceneAsync(i, LoadSceneMode.Additive);
         }
         if (OnAllScenesLoaded != null)
             OnAllScenesLoaded();
